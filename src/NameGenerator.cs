@@ -18,6 +18,7 @@ public class NameGenerator : MonoBehaviour {
 		while ( usedNames.Contains(name)) {
 			name = prefixes[Random.Range(0, prefixes.Length)] + suffixes[Random.Range(0, suffixes.Length)];
 		}
+		usedNames.Add(name);
 		return name;
 	}
 	

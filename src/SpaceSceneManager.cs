@@ -198,6 +198,7 @@ public class SpaceSceneManager : MonoBehaviour {
     if (needsRegen) {
       SpawnInitialNPCs();
       SpawnMiscCrates();
+      needsRegen = false;
     }
     else {
       foreach(Ship p in pirates) {
