@@ -24,6 +24,8 @@ namespace UnityEngine {
     }
 
     public static bool operator !=(Object a, Object b) { return !(a == b); }
+    public override bool Equals(object o) { return base.Equals(o); }
+    public override int GetHashCode() { return base.GetHashCode(); }
 
     /// <summary>
     /// Copies a GameObject with its children and components. References into the copied hierarchy
@@ -49,7 +51,7 @@ namespace UnityEngine {
       const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
       for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType) {
         foreach (FieldInfo f in t.GetFields(all)) {
-          if (!f.IsNotSerialized) f.SetValue(to, CopyValue(f.GetValue(from), copies));
+          if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(to, CopyValue(f.GetValue(from), copies));
         }
       }
     }
@@ -70,7 +72,7 @@ namespace UnityEngine {
         foreach (object e in (IList)value) list.Add(CopyValue(e, copies));
         return list;
       }
-      if (t.IsClass && t.IsSerializable && t.Assembly != typeof(object).Assembly) {
+      if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly) {
         copy = RuntimeHelpers.GetUninitializedObject(t);
         CopyFields(value, copy, copies);
         return copy;
