@@ -50,9 +50,7 @@ namespace UnityEngine {
     static void CopyFields(object from, object to, Dictionary<object, object> copies) {
       const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
       for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType) {
-        foreach (FieldInfo f in t.GetFields(all)) {
-          if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(to, CopyValue(f.GetValue(from), copies));
-        }
+        foreach (FieldInfo f in t.GetFields(all)) f.SetValue(to, CopyValue(f.GetValue(from), copies));
       }
     }
 
@@ -151,11 +149,16 @@ namespace UnityEngine {
       foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true)) {
         if (!components.Exists(c => r.type.IsInstanceOfType(c))) AddComponent(r.type);
       }
+      Component added = Attach(type);
+      MonoBehaviour b = added as MonoBehaviour;
+      if (b != null && Live) Loop.Awake(b);
+      return added;
+    }
+
+    Component Attach(Type type) {
       Component added = (Component)Activator.CreateInstance(type);
       added.gameObject = this;
       components.Add(added);
-      MonoBehaviour b = added as MonoBehaviour;
-      if (b != null && Live) Loop.Awake(b);
       return added;
     }
 
@@ -181,12 +184,7 @@ namespace UnityEngine {
       copy.transform.localRotation = transform.localRotation;
       copy.transform.localScale = transform.localScale;
       if (parent != null) copy.transform.Attach(parent);
-      foreach (Component c in components) {
-        Component added = (Component)Activator.CreateInstance(c.GetType());
-        added.gameObject = copy;
-        copy.components.Add(added);
-        copies[c] = added;
-      }
+      foreach (Component c in components) copies[c] = copy.Attach(c.GetType());
       foreach (Transform child in transform.children) child.gameObject.CloneTree(copy.transform, copies);
       return copy;
     }
