@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -47,7 +46,9 @@ public class SpaceTests : GameTest {
     Assert.Equal(Player.speedLimit, Player.rigidbody.velocity.magnitude, 3);
     Play("run 50\n");
     Assert.False(Player.IsHyperOn());
-    Play("keys\nrun 200\nkeys F\nrun 1\n");
+    Play("keys\nrun 140\nkeys F\nrun 1\n");
+    Assert.False(Player.IsHyperOn());
+    Play("run 10\n");
     Assert.True(Player.IsHyperOn());
   }
 
