@@ -126,11 +126,7 @@ namespace UnityEngine {
 
     /// <summary>Live objects update, collide, show and can be found; prefabs are only templates.</summary>
     internal bool Live {
-      get {
-        Transform root = transform;
-        while (root.parent != null) root = root.parent;
-        return !destroyed && !root.gameObject.prefab && ActiveInHierarchy;
-      }
+      get { return !destroyed && !transform.root.gameObject.prefab && ActiveInHierarchy; }
     }
 
     public T GetComponent<T>() where T : Component {
@@ -253,6 +249,8 @@ namespace UnityEngine {
         angle = a;
       }
     }
+
+    internal Transform root { get { return m_parent == null ? this : m_parent.root; } }
 
     internal void Attach(Transform newParent) {
       if (m_parent != null) m_parent.children.Remove(this);
