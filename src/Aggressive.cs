@@ -65,5 +65,10 @@ public class Aggressive : ShipAI {
 			}
 			
 		}
+		// Out of range it stops thrusting and firing, so it does not fly off with its engines on.
+		else {
+			if ( controlledShip.AreEnginesOn()) controlledShip.KillEngines();
+			if ( controlledShip.IsFiring()) controlledShip.StopGuns();
+		}
 	}
 }

@@ -14,8 +14,8 @@ public class Crate : MonoBehaviour {
 	void OnTriggerEnter(Collider c) {
 		GameObject other = c.gameObject;
 		Ship otherShip = other.GetComponent<Ship>();
-		// Only the player picks up crates. A full hold leaves the crate in place.
-		if ( otherShip != null && otherShip.IsPlayer()) {
+		// Only the player picks up crates, and each crate once. A full hold leaves the crate in place.
+		if ( otherShip != null && otherShip.IsPlayer() && !shouldDestroy) {
 			bool success = otherShip.AddToCargo(this);
 			if ( success) {
 				shouldDestroy = true;

@@ -33,9 +33,9 @@ public class Laser : MonoBehaviour {
 	
 	void FixedUpdate () {
 	
-		// Particles inherit the ship's velocity plus 10 along its forward axis. z is zeroed to
-		// keep shots on the play plane.
-		Vector3 fwd = owner.transform.forward * 10;
+		// Particles inherit the ship's velocity plus 10 along its up axis, the way it faces. z is
+		// zeroed to keep shots on the play plane.
+		Vector3 fwd = owner.transform.up * 10;
 	
 		Vector3 newVel = owner.rigidbody.velocity;
 		

@@ -6,10 +6,16 @@ public Ship ship;
 	
 
 	/// <summary>
-	/// Input is polled in FixedUpdate. GetKeyDown can miss presses that fall between physics steps.
+	/// Escape is read in Update, as a GetKeyDown press can fall between physics steps.
+	/// </summary>
+	void Update () {
+	if (Input.GetKeyDown(KeyCode.Escape)) Application.Quit();
+	}
+
+	/// <summary>
+	/// Held keys are polled in FixedUpdate.
 	/// </summary>
 	void FixedUpdate () {
-	if (Input.GetKeyDown(KeyCode.Escape)) Application.Quit();
 		
 		// Engine and gun calls happen only on a change of state, so sounds do not restart each
 		// step.

@@ -75,16 +75,22 @@ public class SpaceTests : GameTest {
     pirate.shield.regenRate = 0;
     Play("keys Space\nrun 1\nkeys\nrun 20\n");
     Assert.Equal(pirate.maxHealth - 2, pirate.currentHealth);
+
+    Play("keys A\nrun 9\n");
+    Vector3 shotVelocity = Player.guns[0].bulletEmitter.worldVelocity;
+    Assert.Equal(-7.071f, shotVelocity.x, 3);
+    Assert.Equal(7.071f, shotVelocity.y, 3);
   }
 
   [Fact]
   public void ShotsFromTheSameSideDoNoDamage() {
     StartInEmptySpace();
     Ship shooter = Level.pirates[0], target = Level.pirates[1];
-    shooter.transform.position = new Vector3(3000, 0, 0);
-    target.transform.position = new Vector3(3000, 15, 0);
-    shooter.FireGuns();
+    Place(shooter, 0, -9);
+    Place(target, 0, -4);
+    shooter.transform.eulerAngles = Vector3.zero;
     Play("run 30\n");
+    Assert.True(shooter.IsFiring());
     Assert.Equal(target.maxHealth, target.currentHealth);
   }
 

@@ -278,9 +278,6 @@ namespace UnityEngine {
       set { angle = value.z; }
     }
 
-    /// <summary>Turns about z leave the z axis where it is.</summary>
-    public Vector3 forward { get { return new Vector3(0, 0, 1); } }
-
-    internal Vector3 up { get { return Vector3.Rotate(angle, new Vector3(0, 1, 0)); } }
+    public Vector3 up { get { return Vector3.Rotate(angle, new Vector3(0, 1, 0)); } }
   }
 }
