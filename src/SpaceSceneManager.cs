@@ -356,8 +356,8 @@ public class SpaceSceneManager : MonoBehaviour {
     Ship s = pirateObj.GetComponent<Ship>();
     
     for(int j = 0; j < s.gunPoints.Length; j++) {
-      GameObject gunOne = Instantiate(GetCatalog().guns[pirate.gunIds[j]]) as GameObject;
-      s.SetGunAtIndex(j, gunOne.GetComponent<Laser>());
+      GameObject gunObj = Instantiate(GetCatalog().guns[pirate.gunIds[j]]) as GameObject;
+      s.SetGunAtIndex(j, gunObj.GetComponent<Laser>());
     }
     
     

@@ -62,13 +62,13 @@ public class StationGUI : MonoBehaviour {
   public void AutoSellCargo(Cargo c) {
     int sold = c.SellAllItems();
     GameObject dlog = Instantiate (dialogPrefab) as GameObject;
-    Dialog dlogPrefab = dlog.GetComponent<Dialog>();
+    Dialog dialog = dlog.GetComponent<Dialog>();
     
     if (sold == 0) {
-      dlogPrefab.SetText("no cargo sold"); 
+      dialog.SetText("no cargo sold"); 
     }
     else {
-      dlogPrefab.SetText("Got " + sold + " c\nby selling cargo."); 
+      dialog.SetText("Got " + sold + " c\nby selling cargo."); 
     }
     
     
@@ -93,8 +93,8 @@ public class StationGUI : MonoBehaviour {
   public void ButtonPressed(string buttonName) {
     if(!HasEngineEquipped()) {
       GameObject dlog = Instantiate (dialogPrefab) as GameObject;
-      Dialog dlogPrefab = dlog.GetComponent<Dialog>();
-      dlogPrefab.SetText("Equip at least one\nengine before undocking."); 
+      Dialog dialog = dlog.GetComponent<Dialog>();
+      dialog.SetText("Equip at least one\nengine before undocking."); 
       return;
     }
     SpaceSceneManager nextManager = SpaceSceneManager.GetCurrentLevel(false);
@@ -125,8 +125,8 @@ public class StationGUI : MonoBehaviour {
   
   void ShowDialog(string message) {
     GameObject dlog = Instantiate (dialogPrefab) as GameObject;
-    Dialog dlogPrefab = dlog.GetComponent<Dialog>();
-    dlogPrefab.SetText(message); 
+    Dialog dialog = dlog.GetComponent<Dialog>();
+    dialog.SetText(message); 
   }
   
   void PlayClick() {
