@@ -12,8 +12,7 @@ public class Crate : MonoBehaviour {
 	private bool shouldDestroy = false;
 
 	void OnTriggerEnter(Collider c) {
-		GameObject other = c.gameObject;
-		Ship otherShip = other.GetComponent<Ship>();
+		Ship otherShip = c.gameObject.GetComponent<Ship>();
 		// Only the player picks up crates, and each crate once. A full hold leaves the crate in place.
 		if ( otherShip != null && otherShip.IsPlayer() && !shouldDestroy) {
 			bool success = otherShip.AddToCargo(this);

@@ -9,8 +9,7 @@ using System.Collections.Generic;
 public class SpaceSceneManager : MonoBehaviour {
   public static string[] sm_systemNames;
   /// <summary>
-  /// One slot per system, filled lazily by GetLevel; its length must match the eight names from
-  /// GenerateNames.
+  /// One slot per system, filled lazily by GetLevel; GenerateNames makes one name per slot.
   /// </summary>
   public static SpaceSceneManager[] sm_levels = new SpaceSceneManager[] {null, null, null, null, null, null, null, null}; 
   public static int sm_currentLevel = 0; 
@@ -57,7 +56,7 @@ public class SpaceSceneManager : MonoBehaviour {
   /// </summary>
   public static void GenerateNames() {
     if (sm_systemNames == null) {
-      sm_systemNames = new string[8]; 
+      sm_systemNames = new string[sm_levels.Length]; 
       
       for( int i = 0; i < sm_systemNames.Length; i++) {
         sm_systemNames[i] =  NameGenerator.GetName();
@@ -420,8 +419,7 @@ public class SpaceSceneManager : MonoBehaviour {
   public IEnumerator RespawnAtStation(Vector3 currentPos) {
     Station closest = GetClosestStation(currentPos);
     
-    Ship oldPlayer = player;
-    Destroy(oldPlayer.gameObject);
+    Destroy(player.gameObject);
     yield return new WaitForSeconds(2.5f);
     
     player = null;
