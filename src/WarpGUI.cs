@@ -27,7 +27,7 @@ public class WarpGUI : MonoBehaviour {
   public void ButtonPressed(string buttonName) {
     Debug.Log("Pressed: " + buttonName);
      
-    // Cancel stays in the current system and Resume rebuilds the hidden pirates and crates.
+    // Cancel stays in the current system and Resume brings back the hidden pirates and crates.
     if (buttonName == "cancel") {
       SpaceSceneManager cur = SpaceSceneManager.GetCurrentLevel(false);
       
